@@ -36,12 +36,12 @@ public class FireEvent : MonoBehaviour
     public void ActivateProblem(FireStatus fire)
     {
         fire.burning = true;
-        gameManager.points++;
     }
 
     public void SolveProblem(FireStatus fire)
     {
         fire.burning = false;
         fire.elapsedTime = 0;
+        gameManager.points++;
     }
 }
