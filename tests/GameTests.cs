@@ -35,11 +35,11 @@ public class GameTests
         return Get<GameManager>("gameManager");
     }
 
-    // Player 1 stands on the place and presses the button there.
-    static string At(string place, string button)
+    // The player (1 unless named) stands on the place and presses the button there.
+    static string At(string place, string button, string player = "1")
     {
-        Find("player1").transform.position = Find(place).transform.position;
-        return Play(button + "1");
+        Find("player" + player).transform.position = Find(place).transform.position;
+        return Play(button + player);
     }
 
     // Runs frames until done; the seconds that it took.
@@ -81,6 +81,7 @@ public class GameTests
         Assert.Contains("score: 1", screen);
         Assert.Contains("open: |", screen);
         Assert.EndsWith("popups:", screen);
+        Assert.Contains("score: 1", At("window5", "use"));
         windows.BreakWindow(Get<WindowStatus>("window6"));
         Assert.InRange(Until(() => !Get<WindowStatus>("window6").isBroken), 39.9f, 40.1f);
         Assert.Equal(1, game.strikes);
@@ -95,11 +96,15 @@ public class GameTests
         string screen = Play("");
         Assert.Contains("fires: fire2 |", screen);
         Assert.Contains("score: 0", screen);
+        At("bucket2", "pickup", "2");
+        At("waterSource", "use", "2");
+        Find("player2").transform.position = Find("fire2").transform.position;
         At("bucket1", "pickup");
         At("waterSource", "use");
         screen = At("fire2", "use");
         Assert.Contains("score: 1 | hand1: bucket1 emptyBucket", screen);
         Assert.Contains("fires: |", screen);
+        Assert.Contains("score: 1", Play("use2"));
         fires.ActivateProblem(Get<FireStatus>("fire3"));
         Assert.InRange(Until(() => !Get<FireStatus>("fire3").burning), 29.9f, 30.1f);
         Assert.Equal(1, game.strikes);
@@ -119,6 +124,7 @@ public class GameTests
         Assert.Contains("score: 1", screen);
         Assert.Contains("oil: |", screen);
         Assert.EndsWith("popups:", screen);
+        Assert.Contains("score: 1", At("pipe1", "use"));
         pipes.ActivateProblem(Get<PipeStatus>("pipe0"));
         Assert.InRange(Until(() => !Get<PipeStatus>("pipe0").isBroken), 29.9f, 30.1f);
         Assert.Equal(1, game.strikes);
@@ -127,13 +133,17 @@ public class GameTests
     [Fact]
     public void FurnaceOpensOnItsTimerCoalClosesItAndOneLeftTooLongIsAStrikeWithoutAPoint()
     {
+        StringWriter log = Output();
         GameManager game = Calm();
         FurnaceEvent furnace = Get<FurnaceEvent>("eventManager");
+        At("bucket1", "pickup");
+        At("coalBox", "use");
+        Assert.Contains("score: 0", At("furnace", "use"));
+        Assert.DoesNotContain("Exception", log.ToString());
         Assert.InRange(Until(() => furnace.isActive), 19.9f, 40.1f);
         string screen = Play("");
         Assert.Contains("open: furnace |", screen);
         Assert.EndsWith("popups: furnacePopup", screen);
-        At("bucket1", "pickup");
         At("coalBox", "use");
         screen = At("furnace", "use");
         Assert.Contains("score: 1", screen);
@@ -193,6 +203,14 @@ public class GameTests
         Assert.Equal(3, Regex.Matches(log.ToString(), @"\(sound\) strike").Count);
         Assert.StartsWith("scene 1", Play("1.9"));
         Assert.StartsWith("scene 2", Play("0.2"));
+        game = Calm();
+        game.strikes = 2;
+        foreach (PipeStatus pipe in new[] { Get<PipeStatus>("pipe0"), Get<PipeStatus>("pipe1") })
+        {
+            pipe.elapsedSec = 0;
+            Get<PipeEvent>("eventManager").ActivateProblem(pipe);
+        }
+        Assert.StartsWith("scene 2", Play("32.1"));
     }
 
     [Fact]

@@ -40,6 +40,8 @@ public class FireEvent : MonoBehaviour
 
     public void SolveProblem(FireStatus fire)
     {
+        if (!fire.burning)
+            return;
         fire.burning = false;
         fire.elapsedTime = 0;
         gameManager.points++;

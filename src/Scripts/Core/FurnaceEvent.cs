@@ -61,6 +61,8 @@ public class FurnaceEvent : MonoBehaviour
 
     public void SolveProblem()
     {
+        if (!isActive)
+            return;
         isActive = false;
         timer = 0;
         furnace.GetComponent<SpriteRenderer>().sprite = closedFurnaceSprite;

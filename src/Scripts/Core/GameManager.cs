@@ -24,7 +24,7 @@ public class GameManager : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (strikes == 3 && !ending)
+        if (strikes >= 3 && !ending)
         {
             StartCoroutine(endGame());
         }

@@ -41,6 +41,8 @@ public class PipeEvent : MonoBehaviour
 
     public void SolveProblem(PipeStatus pipe)
     {
+        if (!pipe.isBroken)
+            return;
         pipe.isBroken = false;
         pipe.elapsedSec = 0;
         gameManager.points++;

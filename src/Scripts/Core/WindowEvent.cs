@@ -41,6 +41,8 @@ public class WindowEvent : MonoBehaviour
 
     public void SolveProblem(WindowStatus window)
     {
+        if (!window.isBroken)
+            return;
         window.isBroken = false;
         window.elapsedTime = 0;
         gameManager.points++;
