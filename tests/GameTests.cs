@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// Each job played through the example's scenes, the stand-in's frames and typed input.
+// Each of the game's features played through the example's scenes, the stand-in's frames and typed input.
 public class GameTests
 {
     static GameObject Find(string name) => Engine.objects.Find(o => o.name == name);
